@@ -27,7 +27,7 @@ namespace CaltaFen
         {
             base.OnCreate(savedInstanceState);
 
-            SetContentView(Resource.Layout.Login);
+            SetContentView(Resource.Layout.DataSent);
             // A single space stands in for a missing number so later PutExtra calls never pass
             // null.
             mobno = Intent.GetStringExtra("mobno") ?? " ";
@@ -42,9 +42,8 @@ namespace CaltaFen
             FindViewById(Resource.Id.menubutton).Click += (sender, e) =>
             {
                 menu.AnimatedOpened = !menu.AnimatedOpened;
+            };
 
-                // These handlers are added on every menu-button tap, so after n taps one menu tap
-                // runs its handler n times and starts n activities.
                 layouthome.Click += (ap, e1) =>
                 {
                     // Menu items are only acted on while the menu is open; a tap on a closed,
@@ -87,7 +86,6 @@ namespace CaltaFen
                         StartActivity(i);
                     }
                 };
-            };
         }
 
           public void Ptask_Click(object sender, EventArgs e)

@@ -236,6 +236,7 @@ namespace CaltaFen
             FindViewById(Resource.Id.menubutton).Click += (sender, e) =>
             {
                 menu.AnimatedOpened = !menu.AnimatedOpened;
+            };
 
                 layouthome.Click += (ap, e1) =>
                 {
@@ -259,8 +260,6 @@ namespace CaltaFen
                         Finish();
                     }
                 };
-                
-            };
         }
 
         /// <summary>

@@ -155,10 +155,10 @@ namespace Android
 
         void Command(string line)
         {
-            var words = line.Trim().Split(new[] { ' ' }, 3);
+            var words = line.Trim().Split(new[] { ' ' }, 3).Concat(new[] { "", "" }).ToArray();
             var rest = line.Trim().Substring(words[0].Length).Trim();
             var top = stack.Last();
-            var view = words.Length > 1 && ids.TryGetValue(words[1], out var id) ? top.FindViewById(id) : null;
+            var view = ids.TryGetValue(words[1], out var id) ? top.FindViewById(id) : null;
             EventHandler<DialogClickEventArgs> button = null;
             top.Dialog?.Buttons.TryGetValue(rest, out button);
             Toast = null;
@@ -166,7 +166,7 @@ namespace Android
             switch (words[0])
             {
                 case "type" when view is TextView field:
-                    field.Text = words.Length > 2 ? words[2] : "";
+                    field.Text = words[2];
                     break;
                 case "tap" when view != null:
                     view.PerformClick();

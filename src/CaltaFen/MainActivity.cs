@@ -1,17 +1,13 @@
 using System;
-using System.Linq;
 
 using Android.App;
 using Android.Content;
-using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Content.PM;
-using System.Runtime.InteropServices;
 
-using FlyOutMenu;
 using AndroidHUD;
 using CaltaFen.OracleLiveConnection;
 
@@ -31,7 +27,6 @@ namespace CaltaFen
         string status = "";
         string usrprofile = "";
         string regstat = "";
-        string status_aspreg;
         EditText username;
         EditText password;
         #endregion
@@ -44,7 +39,7 @@ namespace CaltaFen
             ColorDrawable top = new ColorDrawable(Color.ParseColor("#03A9F4"));
             ActionBar.SetBackgroundDrawable(top);
             Button loginBtn = FindViewById<Button>(Resource.Id.login);
-            loginBtn.Click += new EventHandler(Button_Click);
+            loginBtn.Click += Button_Click;
         }
         
         private void Button_Click(object sender, EventArgs e)
@@ -72,12 +67,12 @@ namespace CaltaFen
                     srv.loginAsync(username.Text, password.Text);
                     overlay.Show(this, "Logging In", -1, MaskType.Clear);
                     // Defines where to call up the login service successfully ends
-                    srv.loginCompleted -= new CaltaFen.OracleLiveConnection.loginCompletedEventHandler(Srv_loginCompleted);
+                    srv.loginCompleted -= Srv_loginCompleted;
                     // Removing before adding keeps at most one subscription, so repeated taps
                     // don't run Srv_loginCompleted once per earlier tap.
-                    srv.loginCompleted += new CaltaFen.OracleLiveConnection.loginCompletedEventHandler(Srv_loginCompleted);
+                    srv.loginCompleted += Srv_loginCompleted;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     overlay.Dismiss();
                     string mymsg = "Unable to connect to database. Please try again Later. ";
@@ -135,13 +130,12 @@ namespace CaltaFen
                 {
                     overlay.Dismiss();
                     // The service's own status text becomes the message shown to the user.
-                    string mymsg = status;
-                    overlay.ShowToast(this, mymsg, MaskType.Black, TimeSpan.FromSeconds(4));
+                    overlay.ShowToast(this, status, MaskType.Black, TimeSpan.FromSeconds(4));
                     username.Text = "";
                     password.Text = "";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 overlay.Dismiss();
                 string mymsg = "Unable to connect to database. Please try again Later. ";
@@ -163,14 +157,11 @@ namespace CaltaFen
                     {
                         // KillProcess ends the whole app process, not just this activity.
                         Android.OS.Process.KillProcess(pid);
-                    
-                        return;
                     });
                 alertdialog.SetButton2("No", (sender, e) =>
                     {
                         // "No" only closes the dialog and leaves the activity running.
                         alertdialog.Cancel();
-                        return;
                     });
                 alertdialog.Show();
         }

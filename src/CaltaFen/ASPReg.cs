@@ -3,6 +3,8 @@ using Android.App;
 using Android.OS;
 using Android.Content;
 using Android.Widget;
+using Android.Graphics;
+using Android.Graphics.Drawables;
 using AndroidHUD;
 
 namespace CaltaFen
@@ -18,7 +20,7 @@ namespace CaltaFen
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.Register);
-            Android.Graphics.Drawables.ColorDrawable colorDrawable = new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.ParseColor("#03A9F4"));
+            ColorDrawable colorDrawable = new ColorDrawable(Color.ParseColor("#03A9F4"));
             ActionBar.SetBackgroundDrawable(colorDrawable);
 
 
@@ -62,9 +64,8 @@ namespace CaltaFen
           {
               // Reading Result rethrows any service or network error, which the catch below turns
               // into the connection toast.
-              var result = e.Result;
-              var v = result.status;
-              if (v == "OTP_APPLICABLE")
+              var status = e.Result.status;
+              if (status == "OTP_APPLICABLE")
               {
                   overlay.Dismiss();
                   Intent i = new Intent(this, typeof(VerifyOTP));
@@ -72,7 +73,7 @@ namespace CaltaFen
                   i.PutExtra("userid", userid);
                   StartActivity(i);
               }
-              else if (v == "OTP_NOT_APPLICABLE")
+              else if (status == "OTP_NOT_APPLICABLE")
               {
                   overlay.Dismiss();
                   Intent i = new Intent(this, typeof(HomePage));
@@ -83,14 +84,14 @@ namespace CaltaFen
               else
               {
                   overlay.Dismiss();
-                  var ad1 = new AlertDialog.Builder(this).Create();
-                  ad1.SetTitle("Error");
-                  ad1.SetIcon(Resource.Drawable.errorlg);
-                  ad1.SetMessage(v);
-                  // Acknowledging the error restarts the number entry screen instead of returning
+                  var errorDialog = new AlertDialog.Builder(this).Create();
+                  errorDialog.SetTitle("Error");
+                  errorDialog.SetIcon(Resource.Drawable.errorlg);
+                  errorDialog.SetMessage(status);
+                  // Acknowledging the error goes back to the login screen instead of returning
                   // to this one.
-                  ad1.SetButton("OK", (sender1, e1) => { StartActivity(typeof(MainActivity)); });
-                  ad1.Show();
+                  errorDialog.SetButton("OK", (sender1, e1) => { StartActivity(typeof(MainActivity)); });
+                  errorDialog.Show();
               }
           }
           catch (Exception)

@@ -5,7 +5,7 @@ namespace CaltaFen
 {
     [Activity(Label = "SydeRio",MainLauncher = true, Theme = "@style/Theme.Splash", NoHistory = true,Icon = "@mipmap/icon",ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
 
-    public class Splash : Android.App.Activity
+    public class Splash : Activity
     {
         protected override void OnCreate([Android.Runtime.GeneratedEnum] Bundle savedInstanceState)
         {

@@ -3,6 +3,8 @@ using Android.App;
 using Android.OS;
 using Android.Content;
 using Android.Widget;
+using Android.Graphics;
+using Android.Graphics.Drawables;
 using AndroidHUD;
 
 namespace CaltaFen
@@ -19,7 +21,7 @@ namespace CaltaFen
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.VerifyOTP);
-            Android.Graphics.Drawables.ColorDrawable colorDrawable = new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.ParseColor("#03A9F4"));
+            ColorDrawable colorDrawable = new ColorDrawable(Color.ParseColor("#03A9F4"));
             ActionBar.SetBackgroundDrawable(colorDrawable);
             // Unlike other screens, a missing number becomes a readable message string, and that
             // string is sent to the service as the number.
@@ -58,11 +60,10 @@ namespace CaltaFen
         {
           try
           {
-              var result = e.Result;
-              var v = result.status;
+              var status = e.Result.status;
               // Success is matched on the exact status text, spelling included, so it must equal
               // the service's reply character for character.
-              if (v == "Verfied Successfully")
+              if (status == "Verfied Successfully")
               {
                   overlay.Dismiss();
                   Intent i = new Intent(this, typeof(HomePage));
@@ -75,8 +76,7 @@ namespace CaltaFen
                 overlay.Dismiss();
                 // Any other status is shown as-is as the failure reason, and the user stays on
                 // this screen to retry.
-                string message= v;
-                overlay.ShowToast(this,message,MaskType.Clear,TimeSpan.FromSeconds(3),true);
+                overlay.ShowToast(this,status,MaskType.Clear,TimeSpan.FromSeconds(3),true);
               }
           }
           catch (Exception)

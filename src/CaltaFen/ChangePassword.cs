@@ -27,9 +27,6 @@ namespace CaltaFen
             mobno = Intent.GetStringExtra("mobno") ?? " ";
             LinearLayout layouthome = FindViewById<LinearLayout>(Resource.Id.layoutHome);
             LinearLayout layoutlogout = FindViewById<LinearLayout>(Resource.Id.layoutLogout);
-            LinearLayout layoutchangepassword = FindViewById<LinearLayout>(Resource.Id.layoutChangePassword);
-
-
             FlyOutContainer menu = FindViewById<FlyOutContainer>(Resource.Id.flyOutContainer);
             // The menu here has no change-password item because this screen already is that item.
             FindViewById(Resource.Id.menubutton).Click += (sender, e) =>
@@ -37,28 +34,27 @@ namespace CaltaFen
                 menu.AnimatedOpened = !menu.AnimatedOpened;
             };
 
-                layouthome.Click += (ap, e1) =>
+            layouthome.Click += (sender, e) =>
+            {
+                if (menu.AnimatedOpened)
                 {
-                    if (menu.AnimatedOpened == true)
-                    {
-                       
-                        string id = Intent.GetStringExtra("userid") ?? "Error occured while retrieving user id";
-                        
-                        overlay.Dismiss();
-                        Intent i = new Intent(this, typeof(HomePage));
-                        i.PutExtra("userid", id);
-                        i.PutExtra("mobno", mobno);
-                        StartActivity(i);
-                    }
-                };
-                layoutlogout.Click += (ca, e2) =>
+                    string id = Intent.GetStringExtra("userid") ?? "Error occured while retrieving user id";
+
+                    overlay.Dismiss();
+                    Intent i = new Intent(this, typeof(HomePage));
+                    i.PutExtra("userid", id);
+                    i.PutExtra("mobno", mobno);
+                    StartActivity(i);
+                }
+            };
+            layoutlogout.Click += (sender, e) =>
+            {
+                if (menu.AnimatedOpened)
                 {
-                    if (menu.AnimatedOpened == true)
-                    {
-                        StartActivity(typeof(MainActivity));
-                        Finish();
-                    }
-                };
+                    StartActivity(typeof(MainActivity));
+                    Finish();
+                }
+            };
         }
 
         /// <summary>
@@ -110,17 +106,13 @@ namespace CaltaFen
         {
             try
             {
-                var result = e.Result;
-                var v = result.status;
-                {
-                    overlay.Dismiss();
-                    crntpass.Text="";
-                    newpass.Text = "";
-                    cnfmpass.Text = "";
+                var status = e.Result.status;
+                overlay.Dismiss();
+                crntpass.Text="";
+                newpass.Text = "";
+                cnfmpass.Text = "";
 
-                    overlay.ShowToast(this, v, MaskType.Clear, TimeSpan.FromSeconds(4), true);
-
-                }
+                overlay.ShowToast(this, status, MaskType.Clear, TimeSpan.FromSeconds(4), true);
             }
             catch (Exception)
             {

@@ -2,13 +2,9 @@ using System;
 
 using Android.App;
 using Android.Content;
-using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 using Android.OS;
 using AndroidHUD;
-using Android.Graphics.Drawables;
-using Android.Graphics;
 using FlyOutMenu;
 
 namespace CaltaFen
@@ -44,48 +40,46 @@ namespace CaltaFen
                 menu.AnimatedOpened = !menu.AnimatedOpened;
             };
 
-                layouthome.Click += (ap, e1) =>
+            layouthome.Click += (sender, e) =>
+            {
+                // Menu items are only acted on while the menu is open; a tap on a closed,
+                // hidden row does nothing.
+                if (menu.AnimatedOpened)
                 {
-                    // Menu items are only acted on while the menu is open; a tap on a closed,
-                    // hidden row does nothing.
-                    if (menu.AnimatedOpened == true)
-                    {
-                       
-                        // The user id is read again from the launching intent at each use rather
-                        // than cached at creation.
-                        id = Intent.GetStringExtra("userid") ?? "Error occured while retrieving user id";                        
-                      
-                        overlay.Dismiss();
-                        Intent i = new Intent(this, typeof(HomePage));
-                        i.PutExtra("userid", id);
-                        i.PutExtra("mobno", mobno);
-                        StartActivity(i);
-                    }
-                };
-                layoutlogout.Click += (ca, e2) =>
+                    // The user id is read again from the launching intent at each use rather
+                    // than cached at creation.
+                    id = Intent.GetStringExtra("userid") ?? "Error occured while retrieving user id";
+
+                    overlay.Dismiss();
+                    Intent i = new Intent(this, typeof(HomePage));
+                    i.PutExtra("userid", id);
+                    i.PutExtra("mobno", mobno);
+                    StartActivity(i);
+                }
+            };
+            layoutlogout.Click += (sender, e) =>
+            {
+                if (menu.AnimatedOpened)
                 {
-                    if (menu.AnimatedOpened == true)
-                    {
-                        // Logout returns to the mobile number screen and finishes this one; no
-                        // session state is cleared here.
-                        StartActivity(typeof(MainActivity));
-                        Finish();
-                    }
-                };
-                layoutchangepassword.Click += (cb, e3) =>
+                    // Logout returns to the login screen and finishes this one; no
+                    // session state is cleared here.
+                    StartActivity(typeof(MainActivity));
+                    Finish();
+                }
+            };
+            layoutchangepassword.Click += (sender, e) =>
+            {
+                if (menu.AnimatedOpened)
                 {
-                    if (menu.AnimatedOpened == true)
-                    {
-                       
-                        id = Intent.GetStringExtra("userid") ?? "Error occured while retrieving user id";
-                       
-                        overlay.Dismiss();
-                        Intent i = new Intent(this, typeof(ChangePassword));
-                        i.PutExtra("userid", id);
-                        i.PutExtra("mobno", mobno);
-                        StartActivity(i);
-                    }
-                };
+                    id = Intent.GetStringExtra("userid") ?? "Error occured while retrieving user id";
+
+                    overlay.Dismiss();
+                    Intent i = new Intent(this, typeof(ChangePassword));
+                    i.PutExtra("userid", id);
+                    i.PutExtra("mobno", mobno);
+                    StartActivity(i);
+                }
+            };
         }
 
           public void Ptask_Click(object sender, EventArgs e)

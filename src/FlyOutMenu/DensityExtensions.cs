@@ -13,7 +13,7 @@ namespace FlyOutMenu
             // We get the current WindowManager from the Android context and ask for its associated Display.
             // We then need to call GetMetrics to fill our DisplayMetrics instance with data
             // related to that particular display (screen).
-            ctx.GetSystemService("window").JavaCast<Android.Views.IWindowManager>().DefaultDisplay.GetMetrics(displayMetrics);
+            ctx.GetSystemService(Context.WindowService).JavaCast<Android.Views.IWindowManager>().DefaultDisplay.GetMetrics(displayMetrics);
             float pixelsPerDp = displayMetrics.Density;
 
             // Adding 0.5 before the cast rounds to the nearest pixel instead of truncating, so 5

@@ -24,7 +24,9 @@ namespace Android.Content
 {
     public class Context : Java.Lang.Object
     {
-        public Java.Lang.Object GetSystemService(string name) => name == "window" ? new WindowManager() : null;
+        public const string WindowService = "window";
+
+        public Java.Lang.Object GetSystemService(string name) => name == WindowService ? new WindowManager() : null;
 
         class WindowManager : Java.Lang.Object, Views.IWindowManager
         {

@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.OS;
 using Android.Content;
-using Android.Views;
 using Android.Widget;
 using AndroidHUD;
 using FlyOutMenu;
